@@ -1,0 +1,83 @@
+using System.Collections.Generic;
+using UnityEngine;
+using Soomla;
+using Soomla.Store;
+
+
+[System.Serializable]
+public class Items
+{
+    public string itemName;
+    public string purchaseId;
+    public string description;
+    public double price;
+}
+public class SoomlaManager : MonoBehaviour
+{
+    public Items[] inAppItem;
+    string s = "<nothing>";
+
+    // Use this for initialization
+    void Start ()
+    {
+        Debug.Log("Initialize Soomla Foo Purchase Items No-" + inAppItem.Length);
+
+        SoomlaStore.Initialize(new SoomlaCore(inAppItem));
+        StoreEvents.OnMarketPurchaseStarted += OnMarketPurchaseStarted;
+        StoreEvents.OnMarketPurchase += OnMarketPurchase;
+        StoreEvents.OnItemPurchaseStarted += OnItemPurchaseStarted;
+        StoreEvents.OnItemPurchased += OnItemPurchased;
+    }
+
+    public void OnMarketPurchaseStarted(PurchasableVirtualItem pvi)
+    {
+        Debug.Log("OnMarketPurchaseStarted: " + pvi.ItemId);
+        s += "OnMarketPurchaseStarted: " + pvi.ItemId;
+    }
+
+    public void OnItemPurchaseStarted(PurchasableVirtualItem pvi)
+    {
+        Debug.Log("OnItemPurchaseStarted: " + pvi.ItemId);
+        Time.timeScale = 0.01f;
+        s += "OnItemPurchaseStarted: " + pvi.ItemId;
+    }
+
+    public void OnMarketPurchase(PurchasableVirtualItem pvi, string item, System.Collections.Generic.Dictionary<string, string> parameters)
+    {
+        Debug.Log("OnMarketPurchase: " + pvi.ItemId);
+
+        if(pvi.ItemId == inAppItem[0].purchaseId)
+        {
+            Debug.Log("Test Purchased Successfully !");
+            PlayerPrefsX.SetBool("cts_unlock_remove_ads", true);
+            ConsoliAds.Instance.HideBanner();
+            ConsoliAds.Instance.hideAds = true;
+        }
+        else if(pvi.ItemId == inAppItem[1].purchaseId)
+        {
+            Debug.Log("coins !");
+        }
+        
+        s += "OnMarketPurchase: " + pvi.ItemId;
+    }
+
+    public void OnItemPurchased(PurchasableVirtualItem pvi, string item)
+    {
+        Debug.Log("OnItemPurchased: " + pvi.ItemId);
+        s += "OnItemPurchased: " + pvi.ItemId;
+    }
+
+
+
+    public void OnStoreControllerInitialized()
+    {
+        Debug.Log("OnStoreControllerInitialized");
+        s += "OnStoreControllerInitialized";
+    }
+
+    public void OnUnexpectedErrorInStore(string err)
+    {
+        Debug.Log("OnUnexpectedErrorInStore" + err);
+        s += "OnUnexpectedErrorInStore" + err;
+    }
+}
