@@ -74,6 +74,10 @@ public class GameLogic : MonoBehaviour
     void Update()
     {
         kilene.text = GameManager.Instance.EnemydeadCount.ToString();
+        if (!flagGameOver && GameObject.Find("Character01").GetComponent<TPSA_PlayerController>().Health <= 0)
+        {
+            OnGameOver();
+        }
         
         
         

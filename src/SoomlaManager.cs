@@ -22,6 +22,8 @@ public class SoomlaManager : MonoBehaviour
     {
         Debug.Log("Initialize Soomla Foo Purchase Items No-" + inAppItem.Length);
 
+        StoreEvents.OnSoomlaStoreInitialized += OnStoreControllerInitialized;
+        StoreEvents.OnUnexpectedStoreError += OnUnexpectedErrorInStore;
         SoomlaStore.Initialize(new SoomlaCore(inAppItem));
         StoreEvents.OnMarketPurchaseStarted += OnMarketPurchaseStarted;
         StoreEvents.OnMarketPurchase += OnMarketPurchase;

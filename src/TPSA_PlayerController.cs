@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class TPSA_PlayerController : MonoBehaviour
+{
+    public float Health = 100;
+}
