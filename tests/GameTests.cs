@@ -23,11 +23,16 @@ public class GameTests
         get { return Scenes.manager.player.parent.GetComponent<TPSA_PlayerController>(); }
     }
 
-    static void Play(int level)
+    static void Load(int level)
     {
         Preferences.Instance.Level = level;
         Application.LoadLevel(1);
         Engine.Run(1);
+    }
+
+    static void Play(int level)
+    {
+        Load(level);
         Scenes.manager.closeObjective();
     }
 
@@ -53,18 +58,14 @@ public class GameTests
         Assert.Equal(1f, Time.timeScale);
         Assert.True(ConsoliAds.Instance.bannerHidden);
         Assert.True(Scenes.manager.Levels[1].activeSelf);
-        Preferences.Instance.Level = 11;
-        Application.LoadLevel(1);
-        Engine.Run(1);
+        Load(11);
         Assert.True(Scenes.manager.Levels[9].activeSelf);
     }
 
     [Fact]
     public void BriefingShowsAtTheSpawnAndFreezesTime()
     {
-        Preferences.Instance.Level = 3;
-        Application.LoadLevel(1);
-        Engine.Run(1);
+        Load(3);
         var spawn = Scenes.manager.playerSpown[2];
         var character = Scenes.manager.player.parent;
         Assert.Equal(0, Vector3.Distance(spawn.position, character.position), 3);
