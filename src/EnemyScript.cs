@@ -54,8 +54,8 @@ public class EnemyScript : MonoBehaviour {
                         is1stfire = true;
                         isrun = true;
                         animator.Play("runfire");
-                        // 0.5 units per frame regardless of frame time.
-                        transform.position = Vector3.MoveTowards(transform.position, player.position, 0.5f);
+                        // 0.5 units per second.
+                        transform.position = Vector3.MoveTowards(transform.position, player.position, 0.5f * Time.deltaTime);
                     }
                     else
                     {

@@ -18,6 +18,7 @@ public class GameLogic : MonoBehaviour
     public int levelTime = 200;
 
     private bool flagGameOver;
+    private bool flagLevelComplete;
 
     public GameObject gpSound;
 
@@ -83,8 +84,9 @@ public class GameLogic : MonoBehaviour
         
         // Completion fires once kills reach the target, for example 4 of 4 on stage 1, after a 2
         // second delay.
-        if (GameManager.Instance.maxEnemies <= GameManager.Instance.EnemydeadCount)
+        if (!flagLevelComplete && GameManager.Instance.maxEnemies <= GameManager.Instance.EnemydeadCount)
         {
+            flagLevelComplete = true;
             StartCoroutine(LateLevelComplete());
         }
 
@@ -153,8 +155,9 @@ public class GameLogic : MonoBehaviour
     public void OnGameResume()
     {
         // Cancels any pending OnLateGamePause, so time is not frozen and no interstitial shows
-        // after resuming.
+        // after resuming. A cancelled completion starts again from Update.
         StopAllCoroutines();
+        flagLevelComplete = false;
         gpSound.SetActive(true);
         pausedDial.SetActive(false);
         GameOverDial.SetActive(false);

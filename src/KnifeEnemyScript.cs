@@ -44,12 +44,12 @@ public class KnifeEnemyScript : MonoBehaviour {
             {
                 // Aims 1.5 units below the player's pivot.
                 transform.LookAt(player.position - new Vector3(0, 1.5f, 0));
-                // Beyond 4 units and not blocked, it moves 0.8 units per frame.
+                // Beyond 4 units and not blocked, it moves 0.8 units per second.
                 if (Vector3.Distance(player.position, transform.position) > 4.0f && !iscollide)
                 {
   
                         animator.Play("runfire");
-                        transform.position = Vector3.MoveTowards(transform.position, player.position- new Vector3(0, 1.5f, 0), 0.8f);
+                        transform.position = Vector3.MoveTowards(transform.position, player.position- new Vector3(0, 1.5f, 0), 0.8f * Time.deltaTime);
                         isrun = true;
 
                 }

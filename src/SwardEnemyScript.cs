@@ -45,7 +45,7 @@ public class SwardEnemyScript: MonoBehaviour {
             if (Vector3.Distance(player.position, transform.position) > 3f&& iscollide==false )
             {
                 animator.Play("runfire");
-                transform.position = Vector3.MoveTowards(transform.position, player.position - new Vector3(0, 1.5f, 0), 0.8f);
+                transform.position = Vector3.MoveTowards(transform.position, player.position - new Vector3(0, 1.5f, 0), 0.8f * Time.deltaTime);
                 isrun = true;
             }
             else

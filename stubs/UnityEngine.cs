@@ -255,6 +255,7 @@ namespace UnityEngine
     {
         public static float timeScale = 1;
         public static float time;
+        public static float deltaTime;
     }
 
     public class WaitForSeconds
@@ -357,7 +358,8 @@ namespace UnityEngine
             for (int frame = 0; frame < frames; frame++)
             {
                 Application.LoadNext();
-                Time.time += Time.timeScale / 30f;
+                Time.deltaTime = Time.timeScale / 30f;
+                Time.time += Time.deltaTime;
                 List<MonoBehaviour> starting;
                 while ((starting = Behaviours().Where(started.Add).ToList()).Count > 0)
                 {

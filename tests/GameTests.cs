@@ -95,23 +95,26 @@ public class GameTests
         Assert.True(gunman.SawOrHeardTarget);
         Assert.Equal(100 - 5 * 0.8f, Player.Health, 3);
         Assert.Null(GameObject.Find("EnemyBullet(Clone)"));
-        Scenes.manager.player.parent.position = new Vector3(0, 0, -40);
+        Scenes.manager.player.parent.position = new Vector3(0, 0, -16);
         Engine.Run(2);
         Assert.Equal("runfire", gunman.GetComponent<Animator>().state);
-        Engine.Run(90);
+        Assert.InRange(Distance(gunman), 23.9f, 24.1f);
+        Engine.Run(150);
         Assert.Equal("fire", gunman.GetComponent<Animator>().state);
         Assert.InRange(Distance(gunman), 21.5f, 22);
-        Assert.Equal(100 - 7 * 0.8f, Player.Health, 3);
+        Assert.Equal(100 - 6 * 0.8f, Player.Health, 3);
     }
 
     [Fact]
     public void KnifeAndSwordChaseAfterAFirstHitAndStopClose()
     {
         Play(1);
-        Scenes.manager.player.parent.position = new Vector3(0, 0, -60);
+        Scenes.manager.player.parent.position = new Vector3(0, 0, 38);
         Scenes.Hit(1, 10, "Untagged");
         Scenes.Hit(2, 10, "Untagged");
-        Engine.Run(200);
+        Engine.Run(30);
+        Assert.InRange(Distance(Scenes.enemies[0][2]), 9, 9.5f);
+        Engine.Run(300);
         Assert.InRange(Distance(Scenes.enemies[0][1]), 3.2f, 4);
         Assert.InRange(Distance(Scenes.enemies[0][2]), 2.2f, 3);
         var health = Player.Health;
@@ -150,6 +153,10 @@ public class GameTests
         Engine.Run(62);
         Assert.Equal(0f, Time.timeScale);
         Assert.Equal(new[] { "interstitial 4" }, ConsoliAds.Instance.shown);
+        Scenes.manager.showStory();
+        Scenes.manager.closeObjective();
+        Engine.Run(130);
+        Assert.Single(ConsoliAds.Instance.shown);
         Play(1);
         KillAll(1);
         Engine.Run(130);
