@@ -35,7 +35,7 @@ public class EnemyBullet1 : MonoBehaviour {
         {
             print("p");
             pc.Health -= 0.8f;
-            GameObject particle = Instantiate(BodyParticle, transform.position, Quaternion.identity) as GameObject;
+            Instantiate(BodyParticle, transform.position, Quaternion.identity);
         }
         Destroy(gameObject);
     }
@@ -46,7 +46,7 @@ public class EnemyBullet1 : MonoBehaviour {
         if (other.collider.name == "Ch01")
         {
             pc.Health -= 0.8f;
-            GameObject particle = Instantiate(BodyParticle, transform.position, Quaternion.identity) as GameObject;
+            Instantiate(BodyParticle, transform.position, Quaternion.identity);
         }
         Destroy(gameObject);
     }

@@ -183,7 +183,7 @@ public class EnemyScript : MonoBehaviour {
             {
                 transform.LookAt(player);
                 animator.Play("fire");
-                GameObject bult = Instantiate(bullet, fireposition.position, Quaternion.identity) as GameObject;
+                Instantiate(bullet, fireposition.position, Quaternion.identity);
             }
             if (count < 4)
             {

@@ -138,11 +138,9 @@ public class GameLogic : MonoBehaviour
         {
             nxtBtn.SetActive(false);
         }
-        int tempprogress = Preferences.Instance.LevelUnlock;
-                            
         // Unlock advances only when the highest unlocked stage is cleared. With LevelUnlock at 3,
         // clearing stage 3 gives 4, but replaying stage 2 leaves 3. It never goes past 10.
-        if (Preferences.Instance.Level == tempprogress && Preferences.Instance.Level <10)
+        if (Preferences.Instance.Level == Preferences.Instance.LevelUnlock && Preferences.Instance.Level <10)
         {
                                 	
             Preferences.Instance.LevelUnlock++;

@@ -21,8 +21,7 @@ public class SwardScript : MonoBehaviour
         if (other.GetComponent<Collider>().name == "Ch01")
         {
             pc.Health -= 0.2f;
-            GameObject g = (GameObject)Instantiate(BodyParticle,
-                    transform.position, Quaternion.identity);
+            Instantiate(BodyParticle, transform.position, Quaternion.identity);
         }
     }
 }
