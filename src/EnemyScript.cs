@@ -160,10 +160,10 @@ public class EnemyScript : MonoBehaviour {
             if (!isrun)
             {
 
-                GameObject bult = Instantiate(bullet, fireposition.position, Quaternion.identity) as GameObject;
-                bult.GetComponent<Rigidbody>().velocity = Vector3.zero;               
-                bult.transform.LookAt(player);
-                bult.GetComponent<Rigidbody>().AddForce(transform.forward * 5000);
+                GameObject firedBullet = Instantiate(bullet, fireposition.position, Quaternion.identity) as GameObject;
+                firedBullet.GetComponent<Rigidbody>().velocity = Vector3.zero;               
+                firedBullet.transform.LookAt(player);
+                firedBullet.GetComponent<Rigidbody>().AddForce(transform.forward * 5000);
             }
             // Reschedules itself until death, so each call starts its own endless loop.
             StartCoroutine(fire(firerate));

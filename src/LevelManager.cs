@@ -27,7 +27,7 @@ public class LevelManager : MonoBehaviour
 
             storyBoard[Preferences.Instance.Level - 1].SetActive(true);
 
-            StartCoroutine(CloseObjective());
+            StartCoroutine(LateStoryPause());
 		}
 	
 		else 
@@ -37,7 +37,7 @@ public class LevelManager : MonoBehaviour
 		
 	}
 
-    IEnumerator CloseObjective()
+    IEnumerator LateStoryPause()
     {
         yield return new WaitForSeconds(2f);
         Time.timeScale = 0f;
@@ -54,6 +54,6 @@ public class LevelManager : MonoBehaviour
     public void showStory()
     {
         storyBoard[Preferences.Instance.Level - 1].SetActive(true);
-        StartCoroutine(CloseObjective());
+        StartCoroutine(LateStoryPause());
     }
 }

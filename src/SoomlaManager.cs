@@ -15,7 +15,7 @@ public class Items
 public class SoomlaManager : MonoBehaviour
 {
     public Items[] inAppItem;
-    string s = "<nothing>";
+    string storeLog = "<nothing>";
 
     // Use this for initialization
     void Start ()
@@ -34,14 +34,14 @@ public class SoomlaManager : MonoBehaviour
     public void OnMarketPurchaseStarted(PurchasableVirtualItem pvi)
     {
         Debug.Log("OnMarketPurchaseStarted: " + pvi.ItemId);
-        s += "OnMarketPurchaseStarted: " + pvi.ItemId;
+        storeLog += "OnMarketPurchaseStarted: " + pvi.ItemId;
     }
 
     public void OnItemPurchaseStarted(PurchasableVirtualItem pvi)
     {
         Debug.Log("OnItemPurchaseStarted: " + pvi.ItemId);
         Time.timeScale = 0.01f;
-        s += "OnItemPurchaseStarted: " + pvi.ItemId;
+        storeLog += "OnItemPurchaseStarted: " + pvi.ItemId;
     }
 
     public void OnMarketPurchase(PurchasableVirtualItem pvi, string item, System.Collections.Generic.Dictionary<string, string> parameters)
@@ -60,13 +60,13 @@ public class SoomlaManager : MonoBehaviour
             Debug.Log("coins !");
         }
         
-        s += "OnMarketPurchase: " + pvi.ItemId;
+        storeLog += "OnMarketPurchase: " + pvi.ItemId;
     }
 
     public void OnItemPurchased(PurchasableVirtualItem pvi, string item)
     {
         Debug.Log("OnItemPurchased: " + pvi.ItemId);
-        s += "OnItemPurchased: " + pvi.ItemId;
+        storeLog += "OnItemPurchased: " + pvi.ItemId;
     }
 
 
@@ -74,12 +74,12 @@ public class SoomlaManager : MonoBehaviour
     public void OnStoreControllerInitialized()
     {
         Debug.Log("OnStoreControllerInitialized");
-        s += "OnStoreControllerInitialized";
+        storeLog += "OnStoreControllerInitialized";
     }
 
     public void OnUnexpectedErrorInStore(string err)
     {
         Debug.Log("OnUnexpectedErrorInStore" + err);
-        s += "OnUnexpectedErrorInStore" + err;
+        storeLog += "OnUnexpectedErrorInStore" + err;
     }
 }
